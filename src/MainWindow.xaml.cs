@@ -303,10 +303,11 @@ namespace fenvanex
         }
         private void WebView_BeforeNavigate(object sender, BeforeNavigateEventArgs e)
         {
-            // Only main-frame navigations to real pages start the progress bar, so loading
-            // about:blank when going back to the menu shows no animation.
+            // Only main-frame navigations to real pages set urlactuel and start the progress bar, so
+            // loading about:blank when going back to the menu shows no animation.
             if (!e.NewUrl.Contains("about:blank") && e.IsMainFrame)
             {
+                urlactuel = e.NewUrl;
                 // BeforeNavigate can be raised off the UI thread, so the storyboard is started
                 // through the Dispatcher.
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
@@ -443,9 +444,9 @@ namespace fenvanex
             keyboard_buttonClicked = true;
             Console.WriteLine("Down");
 
-            // The check uses the whole content in lowercase, so a word key containing one of these
-            // letters (e.g. "Retour", "Espace") also starts the accent timer.
-            if (val.Content.ToString().ToLower().Contains("a") || val.Content.ToString().ToLower().Contains("e") || val.Content.ToString().ToLower().Contains("i") || val.Content.ToString().ToLower().Contains("o") || val.Content.ToString().ToLower().Contains("u") || val.Content.ToString().ToLower().Contains("y"))
+            // Only single-letter vowel keys start the accent timer; word keys such as "Retour" or
+            // "Espace" do not.
+            if (val.Content.ToString().Length == 1 && (val.Content.ToString().ToLower().Contains("a") || val.Content.ToString().ToLower().Contains("e") || val.Content.ToString().ToLower().Contains("i") || val.Content.ToString().ToLower().Contains("o") || val.Content.ToString().ToLower().Contains("u") || val.Content.ToString().ToLower().Contains("y")))
             {
                 timerOptionKeys.Start();
             }
@@ -741,8 +742,7 @@ namespace fenvanex
         }
         private void print_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            // urlactuel is set only by link buttons, so pages reached by navigating inside the
-            // browser are not what gets printed.
+            // urlactuel follows every main-frame navigation, so the page shown is what gets printed.
             if (string.IsNullOrEmpty(urlactuel))
             {
                 return;
@@ -830,9 +830,9 @@ namespace fenvanex
         {
             Image rt = (Image)sender;
             string numero = rt.Name;
-            // Image names are "btn" + id, so the single character after "btn" is used as the id
-            // passed to getlebouton.
-            numero = numero.Substring(3, 1);
+            // Image names are "btn" + id, so everything after "btn" is the id passed to
+            // getlebouton.
+            numero = numero.Substring(3);
             btn lebtn = getlebouton(numero);
             if (lebtn.type == "link")
             {
@@ -847,6 +847,7 @@ namespace fenvanex
                 clearecran();
                 loadlesboutons(lesbtns);
             }
+            temps_restant = 120;
             // A button press in the menu restarts the idle countdown that was stopped when the
             // previous timeout occurred.
             timer_Veille.Start();
@@ -874,6 +875,7 @@ namespace fenvanex
             {
                 back.Visibility = Visibility.Hidden;
             }
+            temps_restant = 120;
         }
 
         private void btnvalider_Click(object sender, RoutedEventArgs e)

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace fenvanex
+{
+    public partial class App : Application
+    {
+    }
+}
