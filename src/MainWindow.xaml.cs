@@ -79,8 +79,8 @@ namespace fenvanex
             // Sets the enabled state and opacity of btnBack from CanGoBack, and the call on the
             // next line does the same for btnForward from CanGoForward. Both run with null
             // arguments, so they do not read sender or e.
-            WebView_CanGoForwardChanged(null, null);
             WebView_CanGoBackChanged(null, null);
+            WebView_CanGoForwardChanged(null, null);
 
             timer_Veille = new DispatcherTimer();
             timer_Veille.Tick += new EventHandler(timer_Veille_Tick);
@@ -251,7 +251,7 @@ namespace fenvanex
             }
         }
         
-        private void WebView_CanGoForwardChanged(object sender, EventArgs e)
+        private void WebView_CanGoBackChanged(object sender, EventArgs e)
         {
             if (eoWebbrowser.WebView.CanGoBack)
             {
@@ -265,7 +265,7 @@ namespace fenvanex
             }
         }
 
-        private void WebView_CanGoBackChanged(object sender, EventArgs e)
+        private void WebView_CanGoForwardChanged(object sender, EventArgs e)
         {
             if (eoWebbrowser.WebView.CanGoForward)
             {
@@ -339,8 +339,8 @@ namespace fenvanex
                 "              }, false);\r\n" +
                 "            }");
 
-            WebView_CanGoForwardChanged(null, null);
             WebView_CanGoBackChanged(null, null);
+            WebView_CanGoForwardChanged(null, null);
             temps_restant = 120;
         }
 
