@@ -771,7 +771,7 @@ namespace fenvanex
             btn lebouton = new btn();
             foreach (btn unbtn in lesbtns)
             {
-                if (unbtn.Id == id)
+                if (unbtn.id == id)
                 {
                     lebouton = unbtn;
                 }

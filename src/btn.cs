@@ -7,8 +7,6 @@ namespace fenvanex
     public class btn
     {
         public string id { get; set; }
-        // createbutton names the image after id and getlebouton reads it back as Id.
-        public string Id { get { return id; } }
         public string Background { get; set; }
         public double Height { get; set; }
         public double Width { get; set; }

@@ -34,7 +34,6 @@ public class DonneesTests
             foreach (btn unbtn in unepage.Lesboutons)
             {
                 Assert.False(string.IsNullOrEmpty(unbtn.id));
-                Assert.Equal(unbtn.id, unbtn.Id);
                 if (unbtn.type == "menu")
                 {
                     Assert.Contains(lespages, p => p.Numero == unbtn.Numpage);
