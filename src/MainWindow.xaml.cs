@@ -69,7 +69,7 @@ namespace fenvanex
 
             timerOptionKeys = new DispatcherTimer();
             timerOptionKeys.Interval = TimeSpan.FromMilliseconds(150);
-            timerOptionKeys.Tick += new EventHandler(timerOptionKeys_Tick); ;
+            timerOptionKeys.Tick += new EventHandler(timerOptionKeys_Tick);
             optionKeys.Visibility = Visibility.Hidden;
             normalKeys.Visibility = Visibility.Visible;
             specialKeys.Visibility = Visibility.Hidden;
@@ -456,7 +456,6 @@ namespace fenvanex
 
         private void key_Enter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            Label val = sender as Label;
             Console.WriteLine("Enter");
         }
 
@@ -539,7 +538,7 @@ namespace fenvanex
 
             // One-shot shift: after a single character in uppercase, the keyboard returns to
             // lowercase unless caps lock is on.
-            if ((upperCase_active && !upperCase_force))
+            if (upperCase_active && !upperCase_force)
             {
                 LowerUpperCaseAction(1);
             }
@@ -823,7 +822,6 @@ namespace fenvanex
             {
                 createbutton(lebouton);
             }
-            var test = this.Menu.Children;
         }
 
         private void Rectangle_MouseLeftButtonDown(object sender, RoutedEventArgs e)
